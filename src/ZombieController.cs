@@ -40,6 +40,7 @@ public class ZombieController : MonoBehaviour {
         }
 
         offset = player.transform.position - this.transform.position;
+        float lastMove = move;
 
         // Chases when the player is 1–10 units to either side and within 10 units vertically.
         // Within 1 unit horizontally it stops.
@@ -61,9 +62,9 @@ public class ZombieController : MonoBehaviour {
         
         speed = rbZombie.velocity.x;
 
-        // Zero horizontal velocity while wanting to move counts as blocked, so an upward force
-        // makes it hop.
-        if (speed == 0 && move != 0)
+        // Zero horizontal velocity while wanting to move, after moving the step before, counts as
+        // blocked, so an upward force makes it hop.
+        if (speed == 0 && move != 0 && lastMove != 0)
         {
             rbZombie.AddForce(new Vector2(0, 18000));
         }

@@ -253,11 +253,12 @@ public class ZombieTests : SceneTest
         Assert.Equal(move, body.velocity.x);
         Assert.Equal(System.Math.Abs(move), animator.GetFloat("Speed"));
         Assert.Equal(move < 0 ? -1 : 1, zombie.transform.localScale.x);
-        Assert.Equal(move != 0, body.velocity.y > 0);
-
-        body.velocity = new Vector2(body.velocity.x, 0);
         Host.Step(0.02f);
         Assert.Equal(0, body.velocity.y);
+
+        body.velocity = new Vector2(0, 0);
+        Host.Step(0.02f);
+        Assert.Equal(move != 0, body.velocity.y > 0);
     }
 
     [Fact]
